@@ -99,9 +99,9 @@ public class GameListPanelObj : MonoBehaviour , Runnable.OnRunListener
 			{
 				
 				PersonData person = SceneManager.UiContorler.getPersonData();
-				// An empty UID means the account is not bound. The alert's confirm button starts
+				// An empty Play8ID means the account is not bound. The alert's confirm button starts
 				// binding; otherwise the top-up panel opens.
-				if(person.UID.Length <1)
+				if(person.Play8ID.Length <1)
 				{
 					
 					SceneManager.UiContorler.ShowTwoAlert("尚未綁定",StringManager.getString(StringManager.StringID.Bank_NeedBindAccount) + "\n\n" + StringManager.getString(StringManager.StringID.CheckBind),()=>{

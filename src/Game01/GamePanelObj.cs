@@ -535,8 +535,9 @@ namespace Game01
                         }
                         else
                         {
-                            // The integer BonusType from the server is cast to the enum. A value
-                            // not listed below leaves now_Bonus set and the state unchanged.
+                            // The integer BonusType from the server is cast to the enum; jackPot2
+                            // shares the jackPot1 steps. A value not listed below (none) leaves
+                            // now_Bonus set and the state unchanged.
                             switch ((MissionObj.BonusType)now_Bonus.BonusType)
                             {
                                 case MissionObj.BonusType.bonusGame:
@@ -597,11 +598,13 @@ namespace Game01
                                     break;
 
                                 case MissionObj.BonusType.jackPot1:
+                                case MissionObj.BonusType.jackPot2:
                                     if (now_Mission_Show_Flag == 0)
                                     {
+                                        bool isJP2 = now_Bonus.BonusType == (int)MissionObj.BonusType.jackPot2;
                                         addHistoryMoney(HistoryRunCount);
-                                        GameShowerPanel.StartFlashFrameByIcon(this, (int)LightShowerManager.AllLightFlashFrameTag.ShowJP1Icon);
-                                        bonus_Ani_Shower.GetComponent<UISprite>().spriteName = "img_Bonus_JP1";
+                                        GameShowerPanel.StartFlashFrameByIcon(this, isJP2 ? (int)LightShowerManager.LightHasTag.Cat : (int)LightShowerManager.AllLightFlashFrameTag.ShowJP1Icon);
+                                        bonus_Ani_Shower.GetComponent<UISprite>().spriteName = isJP2 ? "img_Bonus_JP2" : "img_Bonus_JP1";
                                         bonus_Ani_Shower.SetActive(true);//顯示1式亮燈
                                         now_Mission_Show_Flag = 1;
                                     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Threading;
-using SimpleJSON;
 using Newtonsoft.Json;
 using GameBase;
 using Newtonsoft.Json.Linq;

@@ -29,6 +29,11 @@ namespace GameBase
         public static Game01.FakeServer ServerManager = new Game01.FakeServer();
         public static UIController UiContorler = new UIController();
         public static scene nowScene = scene.init;
+        /// <summary>
+        /// The game server's address; the start sets them before Start runs.
+        /// </summary>
+        public static string ServerIP = "203.0.113.10";
+        public static int ServerPort = 30001;
         public enum scene
         {
             init,
@@ -65,7 +70,7 @@ namespace GameBase
             // The PacketManager must exist before the client is constructed, because it is passed
             // in as the callback sink.
             packetManager = new PacketManager();
-            connetionManager = new TcpSynSocketClient("203.0.113.10", 30001, packetManager);
+            connetionManager = new TcpSynSocketClient(ServerIP, ServerPort, packetManager);
 
             // Needs the panels and audioManager found above; changeScene uses all of them.
             changeScene(scene.Login);

@@ -266,7 +266,7 @@ namespace GameBase
 		}
 
 		public void ShowRulePanel( object[] arg ){
-
+			ShowRulePanel( (GameAllTitlePanelObj.RulePanelType)arg[0] );
 		}
 
 		public void ShowRulePanel( GameAllTitlePanelObj.RulePanelType type ){
@@ -375,7 +375,7 @@ namespace GameBase
 				msg = StringManager.getString( StringManager.StringID.LoginError_ThirdPartConnetError );
 				break;
 			case 82:
-				msg = StringManager.getString( StringManager.StringID.LoginError_ThirdPartNoneUser );
+				msg = StringManager.getString( StringManager.StringID.LoginError_ThirdPartAuthError );
 				break;
 			case 83:
 				// The [ffcc8c] ... [-] pair is rich-text colour markup around the "play now" text.
@@ -570,8 +570,7 @@ namespace GameBase
 				msg = StringManager.getString( StringManager.StringID.BindSuccess);
 			}else{
 				isSuccess = "綁定失敗";
-				// Error code 82 here means authentication failed, whereas in receiveAuoLoginError
-				// the same code means no third-party user.
+				// Error code 82 means authentication failed, as in receiveAuoLoginError.
 				switch( _data.ErrorCode ){
 				case 81:
 					msg = StringManager.getString( StringManager.StringID.LoginError_ThirdPartConnetError );
