@@ -444,27 +444,15 @@ namespace GameServer
 			return r;
 		}
 
-		static void Fail(JsonObjManager.JsonResponseObjBase r, JsonObjManager.ErrorCode code)
+		// r is a JsonObjManager or a Game01.JsonObj response: both carry IsRequestSuccess and ErrorCode
+		static void Fail(dynamic r, JsonObjManager.ErrorCode code)
 		{
 			r.IsRequestSuccess = false;
 			r.ErrorCode = (int)code;
 		}
 
 		// requests after login need the connection's account; without one the reply is key error 1
-		static bool LoggedIn(Account me, JsonObjManager.JsonResponseObjBase r)
-		{
-			if (me == null)
-				Fail(r, JsonObjManager.ErrorCode.Fast_KeyError);
-			return me != null;
-		}
-
-		static void Fail(JsonObj.JsonResponseObjBase r, JsonObjManager.ErrorCode code)
-		{
-			r.IsRequestSuccess = false;
-			r.ErrorCode = (int)code;
-		}
-
-		static bool LoggedIn(Account me, JsonObj.JsonResponseObjBase r)
+		static bool LoggedIn(Account me, dynamic r)
 		{
 			if (me == null)
 				Fail(r, JsonObjManager.ErrorCode.Fast_KeyError);
