@@ -18,7 +18,8 @@ using UnityEngine;
 
 public static class Host
 {
-	/// <summary>Builds the scene as the Game01 scene holds it; its first frame runs SceneManager.Start.</summary>
+	/// <summary>Builds the scene as the Game01 scene holds it, with the button sprites that the code
+	/// reads before it sets them; its first frame runs SceneManager.Start.</summary>
 	public static void BuildScene(string serverIP, int serverPort, string dataFolder)
 	{
 		Engine.Clear();
@@ -27,10 +28,10 @@ public static class Host
 		SceneManager.ServerPort = serverPort;
 		SceneManager.personData = new PersonData();
 
-		GameObject root = new GameObject("SceneManager");
-		root.AddComponent<SceneManager>();
-		root.AddComponent<AudioManager>();
-		root.AddComponent<SoundManager>();
+		new GameObject("SceneManager").AddComponent<SceneManager>();
+		// Music and sounds each have their own object and so their own AudioSource.
+		GameObject.Find("SceneManager/AudioManager").AddComponent<AudioManager>();
+		GameObject.Find("SceneManager/SoundManager").AddComponent<SoundManager>();
 		GameObject.Find("UI Root/GameAllTitlePanel").AddComponent<GameAllTitle.GameAllTitlePanelObj>();
 		GameObject.Find("UI Root/LoginPanel").AddComponent<LoginPanlObj>();
 		GameObject.Find("UI Root/GameListPanel").AddComponent<GameListPanelObj>();
@@ -38,6 +39,10 @@ public static class Host
 		GameObject.Find("UI Root/GameShowerPanel").AddComponent<Game01.GameShowerPanelObj>();
 		foreach (string button in new[] { "btn_Play", "btn_AutoPlay", "btn_LineCount", "btn_BetMoney" })
 			GameObject.Find("UI Root/GamePanel/" + button).GetComponent<UISprite>().spriteName = button + "_Normal";
+		// The first pictures of the odds pages and the reel background, which the code only changes.
+		GameObject.Find("UI Root/GamePanel/OddPanel/img_OddPanelInfo").GetComponent<UISprite>().spriteName = "img_OddPanel_Msg1";
+		GameObject.Find("UI Root/GameShowerPanel/img_BG_L").GetComponent<UISprite>().spriteName = "img_BG_01_L";
+		GameObject.Find("UI Root/GameShowerPanel/img_BG_R").GetComponent<UISprite>().spriteName = "img_BG_01_R";
 	}
 
 	/// <summary>The object at path, or null; unlike GameObject.Find it creates nothing.</summary>

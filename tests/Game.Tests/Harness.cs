@@ -22,8 +22,11 @@ public sealed class Game : IDisposable
 	public int Port;
 	readonly List<string> log = new List<string>();
 
-	/// <summary>Starts the server (unless withServer is false) and the game; waits for the login screen.</summary>
-	public Game(bool withServer = true, Action<string> files = null)
+	readonly Action beforeStart;
+
+	/// <summary>Starts the server (unless withServer is false) and the game; beforeStart runs on the
+	/// built scene before its first frame.</summary>
+	public Game(bool withServer = true, Action<string> files = null, Action beforeStart = null)
 	{
 		Directory.CreateDirectory(Data);
 		if (files != null) files(Data);
@@ -39,6 +42,7 @@ public sealed class Game : IDisposable
 			Port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
 		}
+		this.beforeStart = beforeStart;
 		Application.logToConsole = false;
 		Application.logMessageReceived += OnLog;
 		Launch();
@@ -62,6 +66,7 @@ public sealed class Game : IDisposable
 		PersonData.NewsVersion = 0;
 		lock (log) log.Clear();
 		Host.BuildScene("127.0.0.1", Port, Data);
+		if (beforeStart != null) beforeStart();
 		Frames(1);
 	}
 
@@ -130,6 +135,8 @@ public sealed class Game : IDisposable
 	public void GuestLogin(string name)
 	{
 		UntilShown(Title + "/RulePanel");
+		// A request sent before the connection is up is dropped (TcpSynSocketClient.OnRun).
+		Until(() => Logged("連線成功"), "connected");
 		Press(Title + "/RulePanel/btn_Rule_Close");
 		Press("UI Root/LoginPanel/Button/btn_TitlePanel_GuestLogin");
 		Type(Title + "/ChangeNamePanel/Input_Name", name);
