@@ -89,14 +89,15 @@ public sealed class Game : IDisposable
 		}
 	}
 
-	/// <summary>Runs frames (giving the network threads time) until the condition holds.</summary>
+	/// <summary>Runs frames until the condition holds; a millisecond's sleep a frame gives the game's
+	/// threads (start, connection) their time, so the default bound is at least 3 seconds.</summary>
 	public void Until(Func<bool> condition, string what, int maxFrames = 3000)
 	{
 		for (int i = 0; i < maxFrames; i++)
 		{
 			if (condition()) return;
 			Frames(1);
-			if (i % 4 == 0) Thread.Sleep(1);
+			Thread.Sleep(1);
 		}
 		Assert.Fail("not reached: " + what + "\n" + Screen);
 	}
