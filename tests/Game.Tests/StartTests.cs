@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -222,5 +223,30 @@ public class StartTests
 			StringManager.nowLanguage = StringManager.StringLanguage.EN;
 		}
 		Assert.Throws<ArgumentException>(() => StringManager.init());
+	}
+
+	[Fact]
+	public void AlertTypesShowTheirButtonsAndCloseBeforeTheirListener()
+	{
+		using (Game game = new Game())
+		{
+			game.UntilShown(Rules);
+			UIController ui = SceneManager.UiContorler;
+			string[] buttons = { OK, Game.Alert + "/btn_Alert_Cancel" };
+			ui.ShowNoneAlert("t", "none", 1);
+			Assert.Equal(new[] { false, false }, buttons.Select(game.Shown));
+			game.Frames(30);
+			Assert.Equal("none", game.AlertText);
+			game.Until(() => game.AlertText == null, "none alert closes by itself", 10);
+
+			// A listener may open the next alert, which stays.
+			ui.ShowTwoAlert("t", "two", () => ui.ShowOneAlert("t", "one", null), () => ui.ShowOneAlert("t", "cancelled", null));
+			Assert.Equal(new[] { true, true }, buttons.Select(game.Shown));
+			game.Press(buttons[1]);
+			Assert.Equal("cancelled", game.AlertText);
+			Assert.Equal(new[] { true, false }, buttons.Select(game.Shown));
+			game.Press(OK);
+			Assert.Null(game.AlertText);
+		}
 	}
 }
