@@ -51,6 +51,8 @@ namespace GameServer
 
 		static void Main(string[] args)
 		{
+			// the client classes' own log lines (TcpSocket) stay off the console
+			UnityEngine.Application.logToConsole = false;
 			Start(int.Parse(args[0]));
 			System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 		}
