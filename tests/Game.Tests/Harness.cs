@@ -21,6 +21,7 @@ public sealed class Game : IDisposable
 	public TcpListener Server;
 	public int Port;
 	readonly List<string> log = new List<string>();
+	string exception;
 
 	readonly Action beforeStart;
 
@@ -65,6 +66,7 @@ public sealed class Game : IDisposable
 		PersonData.PWD = string.Empty;
 		PersonData.NewsVersion = 0;
 		lock (log) log.Clear();
+		exception = null;
 		Host.BuildScene("127.0.0.1", Port, Data);
 		if (beforeStart != null) beforeStart();
 		Frames(1);
@@ -73,6 +75,7 @@ public sealed class Game : IDisposable
 	void OnLog(string condition, string stackTrace, LogType type)
 	{
 		lock (log) log.Add(type + ": " + condition);
+		if (type == LogType.Exception && exception == null) exception = type + ": " + condition;
 	}
 
 	public List<string> Log { get { lock (log) return log.ToList(); } }
@@ -84,8 +87,7 @@ public sealed class Game : IDisposable
 		for (int i = 0; i < count; i++)
 		{
 			Engine.Frame();
-			string error = Log.FirstOrDefault(l => l.StartsWith("Exception"));
-			Assert.True(error == null, error);
+			Assert.True(exception == null, exception);
 		}
 	}
 
