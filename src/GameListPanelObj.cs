@@ -22,8 +22,6 @@ public class GameListPanelObj : MonoBehaviour , Runnable.OnRunListener
 		// Each handler acts on release (isPressed false). Every release also plays the click
 		// sound, because se is never changed.
 		UIEventListener.Get(btn_Bank.gameObject).onPress = OnPress;
-		// The bank button starts hidden.
-		btn_Bank.gameObject.SetActive(false);
 		
 		btn_Prepaid  = GameObject.Find(prefabUrl + "/btn_Prepaid").GetComponent<UISprite>();
 		UIEventListener.Get(btn_Prepaid.gameObject).onPress = OnPress;

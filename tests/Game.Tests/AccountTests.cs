@@ -147,7 +147,7 @@ public class AccountTests
 			File.Delete(userIni);
 			game.Restart();
 			game.GuestLogin("Bob");
-			SceneManager.UiContorler.ShowBankPanel();
+			game.Press(Lobby + "/btn_Bank");
 			Assert.True(game.Shown(Bank));
 
 			// server refusals: unknown name, under 20,000, over the balance
@@ -203,7 +203,7 @@ public class AccountTests
 			game.Restart();
 			game.UntilShown(Lobby);
 			Assert.Equal("Alice", game.Label(User + "/txt_UserName"));
-			SceneManager.UiContorler.ShowBankPanel();
+			game.Press(Lobby + "/btn_Bank");
 			game.Press(Bank + "/btn_Bank_Info");
 			game.Until(() => game.Shown(Row(1, "txt_TranInfo_Name")), "incoming rows");
 			Assert.Equal("轉入自 Bob", game.Label(Row(0, "txt_TranInfo_Name")));
