@@ -39,6 +39,7 @@ namespace GameBase
         int waitBtLen;
         int waitBtgetBuffer;
         System.Collections.Generic.List<byte[]> waitPartBtList = new System.Collections.Generic.List<byte[]>();
+        byte[] waitLenBt = new byte[0];
 
         #endregion
 
@@ -73,14 +74,22 @@ namespace GameBase
                     if (size <= 0 || errorCode != SocketError.Success)
                         break;
 
-                    byte[] data = new byte[size];
-                    Array.Copy(buffer, 0, data, 0, data.Length);
+                    byte[] data = new byte[waitLenBt.Length + size];
+                    Array.Copy(waitLenBt, 0, data, 0, waitLenBt.Length);
+                    Array.Copy(buffer, 0, data, waitLenBt.Length, size);
+                    waitLenBt = new byte[0];
 
                     int tryIndex = 0;
                     while (true)
                     {
                         if (waitBtLen == 0)
                         {
+                            if (data.Length - tryIndex < 4 || data.Length - tryIndex == 4 && ByteConvert.ByteToInt(data, tryIndex) >= 4)
+                            {
+                                waitLenBt = new byte[data.Length - tryIndex]; //長度未收完或尚無內容：接在下次接收之前
+                                Array.Copy(data, tryIndex, waitLenBt, 0, waitLenBt.Length);
+                                break;
+                            }
                             waitBtgetBuffer = 0;
                             waitBtLen = ByteConvert.ByteToInt(data, tryIndex); 
                             tryIndex += 4;
@@ -129,7 +138,7 @@ namespace GameBase
 
                             waitBtLen = 0;
                             waitPartBtList.Clear();
-                            if (tryIndex == size) 
+                            if (tryIndex == data.Length) 
                                 break;
 
                         }

@@ -54,6 +54,18 @@ public class ProtocolTests
 			Wait(() => sink.Received.Count == 3);
 			Assert.Equal(new[] { "1,2,3,4,5,6", "7", "8,9" }, sink.Received.Select(b => string.Join(",", b)));
 
+			// A 1,024-byte read that ends 3 bytes into the next length, then a length sent before its payload.
+			client.Send(Frame(new byte[1013]).Concat(Frame(new byte[] { 10 })).ToArray());
+			Thread.Sleep(50);
+			byte[] late = Frame(new byte[] { 11 });
+			client.Send(late.Take(4).ToArray());
+			Thread.Sleep(50);
+			client.Send(late.Skip(4).ToArray());
+			Wait(() => sink.Received.Count == 6);
+			Assert.Equal(new[] { 1013, 1, 1 }, sink.Received.Skip(3).Select(b => b.Length));
+			Assert.Equal(new[] { 10, 11 }, sink.Received.Skip(4).Select(b => (int)b[0]));
+			Assert.False(sink.Stopped);
+
 			// The other way: length + 4, payload, the same length.
 			socket.Send(new byte[] { 42, 43 });
 			byte[] buffer = new byte[64];
@@ -63,7 +75,7 @@ public class ProtocolTests
 			// A length under 4 closes the connection.
 			client.Send(BitConverter.GetBytes(2).Concat(new byte[] { 0, 0, 0, 0 }).ToArray());
 			Wait(() => sink.Stopped);
-			Assert.Equal(3, sink.Received.Count);
+			Assert.Equal(6, sink.Received.Count);
 		}
 		listener.Stop();
 	}
