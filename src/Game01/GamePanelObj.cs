@@ -286,6 +286,7 @@ namespace Game01
         public void ExitScene()
         {
             Debug.Log("進來了Game1的ExitScene");
+            ResetGame();
         }
 
         public void OnBackHomeClick(bool isCheck)

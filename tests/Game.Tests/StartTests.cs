@@ -15,6 +15,7 @@ public class StartTests
 	const string Loading = Game.Title + "/LoadingPanel";
 	const string Marquee = Game.Title + "/AllTitle/img_TitleBG_Marquee/txt_Marquee";
 	const string OK = Game.Alert + "/btn_Alert_OK";
+	const string Play = "UI Root/GamePanel/btn_Play";
 	const string ConnectionBreak = "The connection is lost, please check the network status.";
 
 	static string Setting(bool bgm) { return "{\"IsBGMOn\":" + (bgm ? "true" : "false") + ",\"IsSEOn\":true,\"LastNewsCloseDate\":\"\"}"; }
@@ -110,13 +111,22 @@ public class StartTests
 			game.Until(() => game.Logged("連線成功"), "new connection");
 
 			game.GuestLogin("Ivy");
+			// lost during a spin: the bet is sent, its reply never comes
+			game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
+			game.UntilShown(Play);
+			game.Press(Play);
 			SceneManager.connetionManager.Close();
 			game.Until(() => game.AlertText == ConnectionBreak, "connection lost alert");
 			game.Press(OK);
 			Assert.True(game.Shown("UI Root/LoginPanel"));
+			Assert.Equal("BGM_Lobby", SceneManager.audioManager.GetComponent<AudioSource>().clip.name);
 			game.UntilShown(Lobby);
 			Assert.False(game.Shown("UI Root/LoginPanel"));
 			Assert.Equal("Ivy", game.Label(Game.Title + "/AllTitle/UserPanel/txt_UserName"));
+			game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
+			game.UntilShown(Play);
+			game.Press(Play);
+			game.Until(() => game.Sprite(Play) == "btn_Stop_Normal", "a bet after the drop");
 		}
 	}
 
