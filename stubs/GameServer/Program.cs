@@ -368,8 +368,10 @@ namespace GameServer
 						jp1 += stake / 100;
 						jp2 += stake / 200;
 						JsonObj.S2C_Game1BettingOK.RunResult run = new JsonObj.S2C_Game1BettingOK.RunResult();
+						// no Free icon: the stand-in has no free spins to give
 						for (int i = 0; i < run.LightList.Length; i++)
-							run.LightList[i] = random.Next(1, 15);
+							do run.LightList[i] = random.Next(1, 15);
+							while (run.LightList[i] == (int)MissionObj.LightIcon.Free);
 						// no paytable here: no win lines, AddMoney stays 0
 						me.Money += run.AddMoney;
 						run.SettleMoney = me.Money;
