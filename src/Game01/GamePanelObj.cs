@@ -286,7 +286,6 @@ namespace Game01
         public void ExitScene()
         {
             Debug.Log("進來了Game1的ExitScene");
-            ResetGame();
         }
 
         public void OnBackHomeClick(bool isCheck)
@@ -300,6 +299,7 @@ namespace Game01
                 }, null);
             }else{
                 SceneManager.GameAllTitlePanel.DismissAlert();
+                ResetGame();
                 SceneManager.changeScene(SceneManager.scene.GameList);
             }
             

@@ -962,6 +962,7 @@ namespace GameBase
 				
 				SceneManager.GameAllTitlePanel.DismissAlert();
 				
+				resetGame();
 				SceneManager.changeScene(SceneManager.scene.Login);
 				SceneManager.connetionManager.Connect( );
 			} );

@@ -149,7 +149,11 @@ public sealed class Game : IDisposable
 
 	void Close()
 	{
+		int breaks = Log.Count(l => l.Contains("連線斷線"));
 		if (SceneManager.connetionManager != null) SceneManager.connetionManager.Close();
+		// The socket's thread queues the break after this log line; the next Launch clears the
+		// queue, which must not race that Add.
+		for (int i = 0; i < 1000 && Log.Count(l => l.Contains("連線斷線")) == breaks; i++) Thread.Sleep(1);
 		Thread.Sleep(20);
 	}
 

@@ -174,6 +174,14 @@ public class SlotTests
 			}
 			Assert.True(frames[1] + 10 < frames[0], "stopped " + frames[1] + " frames, unstopped " + frames[0]);
 
+			// left while the reels run a won spin: back in Game 1 it plays on and settles
+			Spin(g, Reply(Run(492400, Plain, 2400, 0, new[] { 1 })));
+			g.Press(Game.Title + "/AllTitle/btn_Menu_Back");
+			g.Press(Game.Alert + "/btn_Alert_OK");
+			g.UntilShown("UI Root/GameListPanel");
+			g.Press("UI Root/GameListPanel/GameList/Grid/img_GameIcon1");
+			Idle(g, "$492,400");
+
 			Spin(g, Reply(Run(1000, Plain)));
 			Idle(g, "$1,000");
 			g.Press(P + "btn_Play");

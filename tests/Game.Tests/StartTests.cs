@@ -70,6 +70,14 @@ public class StartTests
 			game.GuestLogin("Dan");
 			game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
 			game.UntilShown("UI Root/GamePanel");
+			// the hall maintenance comes in place of a bet reply: the stand-in's reply is dropped
+			game.Press(Play);
+			for (int i = 0; SceneManager.waitRunList.Count == 0; i++)
+			{
+				Assert.True(i < 3000, "bet reply");
+				Thread.Sleep(1);
+			}
+			SceneManager.waitRunList.Clear();
 
 			const string update = "New version existing, please update.";
 			game.Receive(JsonObjManager.S2C_BaseError.PotocolID, new JsonObjManager.S2C_BaseError { ErrorCode = 101 });
@@ -84,6 +92,10 @@ public class StartTests
 			Assert.Null(game.AlertText);
 			Assert.True(game.Shown(Lobby));
 			Assert.False(game.Shown("UI Root/GamePanel"));
+			game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
+			game.UntilShown(Play);
+			game.Press(Play);
+			game.Until(() => game.Sprite(Play) == "btn_Stop_Normal", "a bet after the hall maintenance");
 
 			foreach (var c in new[] { (102, "Server under maintenance, scheduled opening hours:\n08:00"),
 				(104, "This account has been suspended. Any questions please contact customer service") })
