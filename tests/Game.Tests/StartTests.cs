@@ -62,6 +62,15 @@ public class StartTests
 		}
 	}
 
+	/// <summary>Enters Game 1 from the lobby and sees Play send a bet: the game is not locked.</summary>
+	static void JoinAndBet(Game game, string what)
+	{
+		game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
+		game.UntilShown(Play);
+		game.Press(Play);
+		game.Until(() => game.Sprite(Play) == "btn_Stop_Normal", what);
+	}
+
 	[Fact]
 	public void ServerNoticesUpdateMaintenanceHallMaintenanceAndSuspension()
 	{
@@ -92,10 +101,7 @@ public class StartTests
 			Assert.Null(game.AlertText);
 			Assert.True(game.Shown(Lobby));
 			Assert.False(game.Shown("UI Root/GamePanel"));
-			game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
-			game.UntilShown(Play);
-			game.Press(Play);
-			game.Until(() => game.Sprite(Play) == "btn_Stop_Normal", "a bet after the hall maintenance");
+			JoinAndBet(game, "a bet after the hall maintenance");
 
 			foreach (var c in new[] { (102, "Server under maintenance, scheduled opening hours:\n08:00"),
 				(104, "This account has been suspended. Any questions please contact customer service") })
@@ -135,10 +141,7 @@ public class StartTests
 			game.UntilShown(Lobby);
 			Assert.False(game.Shown("UI Root/LoginPanel"));
 			Assert.Equal("Ivy", game.Label(Game.Title + "/AllTitle/UserPanel/txt_UserName"));
-			game.Press(Lobby + "/GameList/Grid/img_GameIcon1");
-			game.UntilShown(Play);
-			game.Press(Play);
-			game.Until(() => game.Sprite(Play) == "btn_Stop_Normal", "a bet after the drop");
+			JoinAndBet(game, "a bet after the drop");
 		}
 	}
 
