@@ -537,8 +537,8 @@ namespace Game01
                         else
                         {
                             // The integer BonusType from the server is cast to the enum; jackPot2
-                            // shares the jackPot1 steps. A value not listed below (none) leaves
-                            // now_Bonus set and the state unchanged.
+                            // shares the jackPot1 steps. A value not listed below (none) is
+                            // dropped, and the next frame takes the next bonus.
                             switch ((MissionObj.BonusType)now_Bonus.BonusType)
                             {
                                 case MissionObj.BonusType.bonusGame:
@@ -618,6 +618,9 @@ namespace Game01
                                         now_MissionState = MissionObj.MissionState.showBonusMoney;
                                     }
 
+                                    break;
+                                default:
+                                    now_Bonus = null;
                                     break;
                             }
                         }
@@ -836,7 +839,8 @@ namespace Game01
                         else
                         {
                             // Settlement runs only on the first idle frame, because the flag is
-                            // incremented afterwards in the non-auto branch.
+                            // incremented afterwards in either branch (a bet that goes ahead
+                            // resets it).
                             if (now_Mission_Show_Flag == 0 && now_Mission != null)//結算
                             {
                                 SceneManager.UiContorler.getPersonData().setMoney(now_Mission.SettleMoney);
@@ -865,6 +869,7 @@ namespace Game01
                             {
                                 if (autoTime > 0)
                                     autoTime--;
+                                now_Mission_Show_Flag++;
                                 goBet();
                             }
                             else
@@ -1496,6 +1501,7 @@ namespace Game01
             }
             else
             {
+                autoTime = 0;
                 SceneManager.UiContorler.ShowOneAlert("下注失敗", StringManager.getString(StringManager.StringID.BetError) + "\n\n" + StringManager.getString(StringManager.StringID.ChipNotEnough), delegate () {
                     btn_Play.GetComponent<UISprite>().spriteName = "btn_Play_Normal";
                     btn_AutoPlay.GetComponent<UISprite>().spriteName = "btn_AutoPlay_Normal";

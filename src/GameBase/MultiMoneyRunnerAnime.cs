@@ -193,10 +193,10 @@ namespace GameBase
 		{
 			iListener = _iListener;
 			// A copy of the caller's list is kept, so later changes to that list do not affect a
-			// run already started.
+			// run already started. Runners have no order of their own: all compare equal.
 			RunnerList.Clear();
 			RunnerList.AddRange(_RunnerList);
-			RunnerList.Sort();
+			RunnerList.Sort((a, b) => 0);
 			multiMoneyRunnerAnimeData = _multiMoneyRunnerAnimeData;
 			EndMissionTag = endTag;
 			StartMoney = _StartMoney;

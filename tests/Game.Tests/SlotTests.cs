@@ -216,6 +216,11 @@ public class SlotTests
 			g.Until(() => g.AlertText != null, "bet alert");
 			Assert.Equal(NoMoney, g.AlertText);
 			Assert.Equal("$1,000", g.Label(Money));
+			// the refused bet ends auto play: the spin is settled once, not again each frame
+			const string Runs = P + "btn_History/btn_History_ListBG/txt_HistoryTotalRun";
+			string runs = g.Label(Runs);
+			g.Frames(10);
+			Assert.Equal(runs, g.Label(Runs));
 			g.Press(Game.Alert + "/btn_Alert_OK");
 			Assert.Equal("btn_AutoPlay_Normal", g.Sprite(Auto));
 			Assert.Equal("btn_Play_Normal", Play(g));
@@ -251,6 +256,14 @@ public class SlotTests
 			Assert.Contains(money, m => m > 498000 && m < 508000);
 			Assert.Equal(money.OrderBy(m => m), money);
 			Assert.Equal(Icons(Plain), Cells(g));
+
+			// Two runners count up together.
+			UILabel[] shown = { new GameObject("RunnerA").AddComponent<UILabel>(), new GameObject("RunnerB").AddComponent<UILabel>() };
+			MultiMoneyRunnerAnime.init(new GameObject("Runners")).StartBonusGame(null,
+				new List<MoneyRunnerAnime.MoneyRunner> { new MoneyRunnerAnime.MoneyRunner(true, true, shown[0]), new MoneyRunnerAnime.MoneyRunner(false, true, shown[1]) },
+				new MultiMoneyRunnerAnime.MultiMoneyRunnerAnimeData(new List<long> { 100 }), 1, 0, 300);
+			g.Until(() => shown[1].text == "300", "both runners at 300");
+			Assert.Equal("$300", shown[0].text);
 		}
 	}
 
@@ -291,6 +304,10 @@ public class SlotTests
 				Assert.False(g.Shown(P + "bonus_Ani_Shower"), c.Name);
 				music.Add(c.Name + ": " + bgm());
 			}
+
+			// a bonus of type 0 (none) is passed over
+			Spin(g, Reply(Run(balance - 2000, Plain, 0, 0, null, 0, 0)));
+			Idle(g, GameInfo.MoneyToMoneyString(true, balance - 2000));
 
 			int before = Marquee.Count;
 			g.Receive(JsonObj.S2C_Game1WinBonus.PotocolID, new JsonObj.S2C_Game1WinBonus { WinBonusList = {
