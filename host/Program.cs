@@ -26,7 +26,6 @@ public static class Host
 		Application.persistentDataPath = dataFolder;
 		SceneManager.ServerIP = serverIP;
 		SceneManager.ServerPort = serverPort;
-		SceneManager.personData = new PersonData();
 
 		new GameObject("SceneManager").AddComponent<SceneManager>();
 		// Music and sounds each have their own object and so their own AudioSource.
@@ -83,7 +82,7 @@ public static class Host
 
 	public static void Android(string json)
 	{
-		((SceneManager)EngineObject.FindObjectOfType(typeof(SceneManager))).Messgae(json);
+		((SceneManager)UnityEngine.Object.FindObjectOfType(typeof(SceneManager))).Messgae(json);
 	}
 
 	/// <summary>Each active object under path that shows a sprite or a label: path, [sprite], "text".</summary>

@@ -12,7 +12,10 @@ namespace GameBase
     {
         public static AudioManager audioManager;
         public static SoundManager soundManager;
-        public static PersonData personData = new PersonData();
+        /// <summary>
+        /// Made in Awake: Unity forbids reading persistentDataPath while the class loads.
+        /// </summary>
+        public static PersonData personData;
 
         public static GameAllTitle.GameAllTitlePanelObj GameAllTitlePanel;
         public static Game01.GamePanelObj GamePanel;
@@ -43,10 +46,14 @@ namespace GameBase
         }
 
         /// <summary>
-        /// Filled from socket threads and drained in Update. It is a plain List with no lock around
-        /// Add and RemoveAt.
+        /// Filled from socket threads and drained in Update; Add and RemoveAt lock the list.
         /// </summary>
         public static List<ChangeToMainThreadRunObj> waitRunList = new List<ChangeToMainThreadRunObj>();
+        private void Awake()
+        {
+            personData = new PersonData();
+        }
+
         private void Start()
         {
             Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -158,8 +165,12 @@ namespace GameBase
         {
             if (waitRunList.Count > 0)
             {
-                ChangeToMainThreadRunObj newRunObj = waitRunList[0];
-                waitRunList.RemoveAt(0);
+                ChangeToMainThreadRunObj newRunObj;
+                lock (waitRunList)
+                {
+                    newRunObj = waitRunList[0];
+                    waitRunList.RemoveAt(0);
+                }
                 newRunObj.run();
             }
         }
@@ -209,7 +220,8 @@ namespace GameBase
         public static void ChangeToMainThreadRun(OnChangerMainThreadDelegate _delegate, params object[] arg)
         {
             ChangeToMainThreadRunObj newRunObj = new SceneManager.ChangeToMainThreadRunObj(_delegate, arg);
-            waitRunList.Add(newRunObj);
+            lock (waitRunList)
+                waitRunList.Add(newRunObj);
         }
 
         /// <summary>

@@ -20,6 +20,8 @@ namespace GameBase
         private int ServerPort;
 
         private byte[] _recieveBuffer = new byte[2048];
+        private Thread connectThread;
+        private bool receiving;
         
         #endregion
 
@@ -31,8 +33,8 @@ namespace GameBase
             ServerIP = _ip;
             ServerPort = _port;
 
-            Thread nThread = new Thread(new ThreadStart(Connect));
-            nThread.Start();
+            connectThread = new Thread(new ThreadStart(Connect));
+            connectThread.Start();
         }
 
         
@@ -47,6 +49,7 @@ namespace GameBase
 
         public void Connect()
         {
+            receiving = false;
             try
             {
                 _clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -74,18 +77,26 @@ namespace GameBase
         }
 
 
+        /// <summary>
+        /// Waits for the connect started by the constructor. The first send on a socket starts its
+        /// receive loop; ReceiveCallback keeps it going.
+        /// </summary>
         public void SendServer(byte[] bt)
         {
+            connectThread.Join();
             try
             {
                 SendData(bt);
-                _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), null);
+                if (!receiving)
+                    _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), null);
+                receiving = true;
             }
             catch (ObjectDisposedException)
             {
                 Connect();
                 SendData(bt);
                 _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), null);
+                receiving = true;
             }
 
             catch (SocketException e)
@@ -105,13 +116,24 @@ namespace GameBase
 
         private void ReceiveCallback(IAsyncResult AR)
         {
-            int receLenth = _clientSocket.EndReceive(AR);
+            int receLenth;
+            try
+            {
+                receLenth = _clientSocket.EndReceive(AR);
+            }
+            catch (Exception e)
+            {
+                // Close or a lost connection ends the pending receive here.
+                Debug.Log(e.Message);
+                return;
+            }
             Debug.Log("ReceiveCallback - recieved: " + receLenth + " bytes");
 
 
             if (receLenth <= 0)
             {
                 Debug.Log("收到連線中斷");
+                Close();
                 return;
             }
 

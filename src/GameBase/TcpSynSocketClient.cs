@@ -64,7 +64,7 @@ namespace GameBase
                 IPEndPoint ipEndpoint = new IPEndPoint(ipAddr, port);
                 #endregion
                 #region 建立 Socket，用來連線 Server
-                handler = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                handler = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                 handler.Connect(ipEndpoint);
                 #endregion
 
@@ -77,6 +77,8 @@ namespace GameBase
             }
             catch (Exception e)
             {
+                if (handler != null)
+                    handler.Close();
                 if (onClientSocketCallBack != null)
                 {
                     onClientSocketCallBack.connectFail(LinkSocket);
@@ -101,10 +103,17 @@ namespace GameBase
         }
 
 
+        /// <summary>
+        /// Each send runs on its own thread; the queue makes them go out one at a time, in call order.
+        /// </summary>
+        System.Collections.Generic.Queue<Runnable> sendQueue = new System.Collections.Generic.Queue<Runnable>();
+
         public void SendServer(byte[] bt)
         {
             Runnable nRunner = new Runnable(this);
             nRunner.obj.Add(TcpSocket.SENDTAG_DEFAULT, bt); 
+            lock (sendQueue)
+                sendQueue.Enqueue(nRunner);
             Thread nThread = new Thread(new ThreadStart(nRunner.run));
             nThread.Start();
         }
@@ -162,10 +171,13 @@ namespace GameBase
 
         public void OnRun(Runnable runner)
         {
-            byte[] bt = (byte[])runner.obj[TcpSocket.SENDTAG_DEFAULT];
-            if (LinkSocket != null)
+            lock (sendQueue)
             {
-                LinkSocket.Send(TcpSocket.SENDTAG_DEFAULT,bt);
+                byte[] bt = (byte[])sendQueue.Dequeue().obj[TcpSocket.SENDTAG_DEFAULT];
+                if (LinkSocket != null)
+                {
+                    LinkSocket.Send(TcpSocket.SENDTAG_DEFAULT,bt);
+                }
             }
         }
         #endregion

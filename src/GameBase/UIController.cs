@@ -334,7 +334,7 @@ namespace GameBase
 		/// 送出自動登入包
 		/// </summary>
 		/// <param name="arg">Argument.</param>
-		public void receiveOnConnet(Object[] arg){
+		public void receiveOnConnet(object[] arg){
 			// A non-empty stored PID means a previous login can be resumed; otherwise the loading
 			// panel is hidden so the login screen can be used.
 			if( PersonData.PID.Length > 0){
@@ -841,7 +841,7 @@ namespace GameBase
 		/// 取得跑馬燈文字
 		/// </summary>
 		/// <param name="arg0">Argument0.</param>
-		public void getMarquee( Object[] arg ){ 
+		public void getMarquee( object[] arg ){ 
 			List<string> msgs  = (List<string>)arg[0];
 			MarqueeSetEndLess( msgs );
 		}
@@ -850,7 +850,7 @@ namespace GameBase
 		/// 加上跑一次的跑馬燈文字
 		/// </summary>
 		/// <param name="arg0">Argument0.</param>
-		public void AddMarqueeMsg( Object[] arg ){ 
+		public void AddMarqueeMsg( object[] arg ){ 
 			String str  = (String)arg[0];
 			MarqueeAddOnce ( str );
 		}
@@ -860,7 +860,7 @@ namespace GameBase
 		/// 基本的錯誤處理
 		/// </summary>
 		/// <param name="arg0">Argument0.</param>
-		public void baseError( Object[] arg ){ 
+		public void baseError( object[] arg ){ 
 			// arg[0] must be a boxed int and arg[1] a string; unlisted error types only hide the
 			// loading indicator.
 			int errorType  = (int)arg[0];

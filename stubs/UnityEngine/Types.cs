@@ -130,7 +130,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	public class AudioClip : EngineObject { }
+	public class AudioClip : Object { }
 
 	public class AudioSource : Component
 	{
@@ -156,7 +156,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		/// <summary>A blank placeholder asset named after the path's last part.</summary>
-		public static T Load<T>(string path) where T : EngineObject, new()
+		public static T Load<T>(string path) where T : Object, new()
 		{
 			return new T { name = Path.GetFileName(path) };
 		}

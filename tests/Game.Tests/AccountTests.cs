@@ -253,7 +253,7 @@ public class AccountTests
 			game.Frames(50);
 			Assert.Equal("$500,000", game.Label(Money));
 
-			((SceneManager)EngineObject.FindObjectOfType(typeof(SceneManager))).PayBack("{\"Tag\":4,\"BuyKey\":\"chips_550000\"}");
+			((SceneManager)UnityEngine.Object.FindObjectOfType(typeof(SceneManager))).PayBack("{\"Tag\":4,\"BuyKey\":\"chips_550000\"}");
 			game.Until(() => game.Label(Money) == "$1,050,000", "balance $1,050,000");
 		}
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -81,6 +82,52 @@ public class ProtocolTests
 	}
 
 	[Fact]
+	public void ClientReachesAnIPv6AddressAndSendsInCallOrder()
+	{
+		TcpListener listener = new TcpListener(IPAddress.IPv6Loopback, 0);
+		listener.Start();
+		PacketManager packets = new PacketManager();
+		TcpSynSocketClient client = new TcpSynSocketClient("::1", ((IPEndPoint)listener.LocalEndpoint).Port, packets);
+		client.Connect();
+		Wait(() => packets.ServerConnect != null);
+		using (Socket server = listener.AcceptSocket())
+		{
+			for (int i = 0; i < 3000; i++) client.SendServer(new byte[] { (byte)i });
+			List<int> got = new List<int>();
+			byte[] buffer = new byte[9];
+			for (int i = 0; i < 3000; i++)
+			{
+				for (int n = 0; n < 9; ) n += server.Receive(buffer, n, 9 - n, SocketFlags.None);
+				got.Add(buffer[4]);
+			}
+			Assert.Equal(Enumerable.Range(0, 3000).Select(i => i % 256), got);
+		}
+		client.Close();
+		listener.Stop();
+		SceneManager.waitRunList.Clear();
+	}
+
+	[Fact]
+	public void CallbacksQueuedFromAnotherThreadRunOnceEachInOrder()
+	{
+		SceneManager.waitRunList.Clear();
+		List<int> ran = new List<int>();
+		Thread socket = new Thread(() =>
+		{
+			for (int i = 0; i < 30000; i++)
+			{
+				int k = i;
+				SceneManager.ChangeToMainThreadRun(arg => ran.Add(k));
+			}
+		});
+		MethodInfo update = typeof(SceneManager).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
+		SceneManager manager = new SceneManager();
+		socket.Start();
+		while (socket.IsAlive || SceneManager.waitRunList.Count > 0) update.Invoke(manager, null);
+		Assert.Equal(Enumerable.Range(0, 30000), ran);
+	}
+
+	[Fact]
 	public void RequestLayoutIsTitleThenIdThenLengthPrefixedJson()
 	{
 		byte[] bt = PotocolManager.getSendLoginPotocol("acc", "pw");
@@ -96,6 +143,7 @@ public class ProtocolTests
 	public void RepliesAreRoutedByTheirHeaderAndUnknownHeadersDropped()
 	{
 		SceneManager.waitRunList.Clear();
+		SceneManager.personData = new PersonData();
 		PacketManager packets = new PacketManager();
 		byte[] body = ByteConvert.StringLenToByte("{\"IconID\":5}");
 		packets.ReceiveFromLobbyServer(new byte[] { 9, 9, 9 }.Concat(body).ToArray());
