@@ -4,7 +4,7 @@ using GameBase;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 9, 10, 11, 14, 15 and 22: icon, Android host messages, system panel, bank, top-up, audio.</summary>
+/// <summary>Icon, Android host messages, system panel, bank, top-up and audio.</summary>
 public class AccountTests
 {
 	const string User = Game.Title + "/AllTitle/UserPanel";

@@ -94,7 +94,6 @@ public class SlotTests
 		return StringManager.getString(StringManager.StringID.Game1Bonus_Title) + " [ff00ff]" + name + "[-] " + StringManager.getString(kind) + " [ffff00]" + money + "[-] ";
 	}
 
-	// Job 16
 	[Fact]
 	public void JoinShowsTheSlotWithJackpotAndBackAsksBeforeLeaving()
 	{
@@ -113,7 +112,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 17
 	[Fact]
 	public void LineAndBetPopupsSetTheTotal()
 	{
@@ -146,7 +144,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 18
 	[Fact]
 	public void SpinTakesTheStakeSettlesAndStopCutsItShort()
 	{
@@ -193,7 +190,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 19
 	[Fact]
 	public void AutoPlaySpinsUntilSwitchedOffOrOutOfMoney()
 	{
@@ -229,7 +225,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 20: lines
 	[Fact]
 	public void LineWinDrawsLinesCountsUpThroughTheTiersAndSettles()
 	{
@@ -267,7 +262,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 20: bonus game, all-kind, jackpots, the bonus marquee, other players' wins
 	[Fact]
 	public void BonusWinsPlayTheirShowsAndSettle()
 	{
@@ -320,7 +314,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 20: free spins
 	[Fact]
 	public void FreeSpinsPlayTheQueuedResultsWithoutNewBets()
 	{
@@ -344,7 +337,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 21
 	[Fact]
 	public void OddsPanelPagesWrapAndCloseResets()
 	{
@@ -365,7 +357,6 @@ public class SlotTests
 		}
 	}
 
-	// Job 25
 	[Fact]
 	public void ReelBackgroundCrossFadesToTheNextPicture()
 	{
