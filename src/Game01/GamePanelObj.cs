@@ -697,20 +697,17 @@ namespace Game01
                             // Large2 every 8 frames. After that it cycles Large3..Large10 every 8
                             // frames. For example, at moneyAnimeFlag 20: 20/8 = 2, 2 % 8 + 3 = 5,
                             // so Large5 is shown.
-                            int logo_len = (int)(8 * 2);
-                            int num_i = 0;
-                            int num_n = 0;
+                            int logo_len = 8 * 2;
+                            int largeNum = 0;
                             if (moneyAnimeFlag < logo_len)
                             {
-                                num_i = moneyAnimeFlag % 8;
-                                num_n = moneyAnimeFlag / 8 % 2 + 1;
+                                largeNum = moneyAnimeFlag / 8 % 2 + 1;
                             }
                             else
                             {
-                                num_i = moneyAnimeFlag % 8;
-                                num_n = moneyAnimeFlag / 8 % 8 + 3;
+                                largeNum = moneyAnimeFlag / 8 % 8 + 3;
                             }
-                            BonusMoneyAnime.spriteName = "img_MoneyAnime_Large" + num_n;
+                            BonusMoneyAnime.spriteName = "img_MoneyAnime_Large" + largeNum;
                             moneyAnimeFlag++;
                         }
                         else if (now_Mission_Waiting_Flag < SECOND_PRE_FRAME)//急動畫幀數
@@ -720,8 +717,8 @@ namespace Game01
                             int animeFrame = 8;
                             if ((now_Mission_Waiting_Flag % animeFrame) == 0)
                             {
-                                int num_i = (now_Mission_Waiting_Flag / animeFrame % 8 + 3);
-                                BonusMoneyAnime.spriteName = "img_MoneyAnime_Large" + num_i;
+                                int largeNum = (now_Mission_Waiting_Flag / animeFrame % 8 + 3);
+                                BonusMoneyAnime.spriteName = "img_MoneyAnime_Large" + largeNum;
                             }
                             now_Mission_Waiting_Flag++;
                         }
@@ -1221,7 +1218,7 @@ namespace Game01
                 case (int)MissionObj.BonusType.jackPot1:
                     nameMarquee = StringManager.getString(StringManager.StringID.Game1Bonus_Title) + " [ff00ff]" + name + "[-] " + StringManager.getString(StringManager.StringID.Game1Bonus_JP1) + " [ffff00]" + GameInfo.MoneyToMoneyString(false, WinMoney) + "[-] ";
                     break;
-                case 4:
+                case (int)MissionObj.BonusType.jackPot2:
                     nameMarquee = StringManager.getString(StringManager.StringID.Game1Bonus_Title) + " [ff00ff]" + name + "[-] " + StringManager.getString(StringManager.StringID.Game1Bonus_JP2) + " [ffff00]" + GameInfo.MoneyToMoneyString(false, WinMoney) + "[-] ";
                     break;
             }
@@ -1248,7 +1245,6 @@ namespace Game01
         /// </summary>
         public void renewHistoryMoney()
         {
-            txt_HistoryTotalRun.GetComponent<UILabel>().text = HistoryRunCount.ToString();
             txt_HistoryTotalRun.GetComponent<UILabel>().text = HistoryRunCount.ToString();
             for (int i = 0; i < HistoryRunBigWinList.Count; i++)
             {
@@ -1621,14 +1617,14 @@ namespace Game01
                     MissionObj.BonusObj bonus = new MissionObj.BonusObj();
                     bonus.BonusType = item2.BonusType;
                     bonus.BonusAddMoney = item2.BonusAddMoney;
-                    // 1 uses Bomb icons, 2 uses all lit positions, 3 uses PY icons and 4 uses Cat
-                    // icons. Other types keep the default count.
+                    // bonusGame uses Bomb icons, allKind all lit positions, jackPot1 PY icons and
+                    // jackPot2 Cat icons. Other types keep the default count.
                     switch (bonus.BonusType)
                     {
-                        case 1: bonus.BonusIconCount = icon_bomb; break;
-                        case 2: bonus.BonusIconCount = mission.LightList.Length; break;
-                        case 3: bonus.BonusIconCount = icon_py; break;
-                        case 4: bonus.BonusIconCount = icon_cat; break;
+                        case (int)MissionObj.BonusType.bonusGame: bonus.BonusIconCount = icon_bomb; break;
+                        case (int)MissionObj.BonusType.allKind: bonus.BonusIconCount = mission.LightList.Length; break;
+                        case (int)MissionObj.BonusType.jackPot1: bonus.BonusIconCount = icon_py; break;
+                        case (int)MissionObj.BonusType.jackPot2: bonus.BonusIconCount = icon_cat; break;
                     }
                     mission.BonusList.Add(bonus);
                     changeMoney += item2.BonusAddMoney;
