@@ -350,9 +350,6 @@ namespace GameBase
         {
             string json = ByteConvert.ByteToStringLen(bt, 0);
             JsonObjManager.S2C_BankTranMoneyOK jsonObj = JsonConvert.DeserializeObject<JsonObjManager.S2C_BankTranMoneyOK>(json);
-            // Wrapped in object[] so the params overload passes the reply as the single argument,
-            // rather than expanding it.
-            object[] obj = new object[] { jsonObj };
             // Balance and transfer limits are refreshed only on success. A failed transfer keeps
             // the previous local values.
             if (jsonObj.IsRequestSuccess)
@@ -363,11 +360,11 @@ namespace GameBase
                 personData.CanTranMaxMoney = jsonObj.CanTranMaxMoney;
                 personData.FreezeMoney = jsonObj.FreezeMoney;
                 personData.LastBankInfoRefrshTime = jsonObj.LastBankInfoRefrshTime;
-                SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankTranMoneyOK, obj);
+                SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankTranMoneyOK, jsonObj);
             }
             else
             {
-                SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankTranMoneyError, obj);
+                SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankTranMoneyError, jsonObj);
             }
         }
 
@@ -375,16 +372,14 @@ namespace GameBase
         {
             string json = ByteConvert.ByteToStringLen(bt, 0);
             JsonObjManager.S2C_BankGetTranInfoOK jsonObj = JsonConvert.DeserializeObject<JsonObjManager.S2C_BankGetTranInfoOK>(json);
-            object[] obj = new object[] { jsonObj };
-            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankGetTranInfoOK, obj);
+            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankGetTranInfoOK, jsonObj);
         }
 
         public void BankGetTranListOK(byte[] bt)
         {
             string json = ByteConvert.ByteToStringLen(bt, 0);
             JsonObjManager.S2C_BankGetTranListOK jsonObj = JsonConvert.DeserializeObject<JsonObjManager.S2C_BankGetTranListOK>(json);
-            object[] obj = new object[] { jsonObj };
-            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankGetTranListOK, obj);
+            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankGetTranListOK, jsonObj);
         }
 
         public void BankConfirmTranOK(byte[] bt)
@@ -395,32 +390,28 @@ namespace GameBase
             PersonData personData = SceneManager.UiContorler.getPersonData();
             personData.money = jsonObj.UserMoney;
 
-            object[] obj = new object[] { jsonObj };
-            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankConfirmTranOK, obj);
+            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveBankConfirmTranOK, jsonObj);
         }
 
         public void Game1JoinOK(byte[] bt)
         {
             string json = ByteConvert.ByteToStringLen(bt, 0);
             Game01.JsonObj.S2C_Game1JoinOK jsonObj = JsonConvert.DeserializeObject<Game01.JsonObj.S2C_Game1JoinOK>(json);
-            object[] obj = new object[] { jsonObj };
-            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveGame1JoinOK, obj);
+            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveGame1JoinOK, jsonObj);
         }
 
         public void Game1BettingOK(byte[] bt)
         {
             string json = ByteConvert.ByteToStringLen(bt, 0);
             Game01.JsonObj.S2C_Game1BettingOK jsonObj = JsonConvert.DeserializeObject<Game01.JsonObj.S2C_Game1BettingOK>(json);
-            object[] obj = new object[] { jsonObj };
-            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveGame1BettingOK, obj);
+            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveGame1BettingOK, jsonObj);
         }
 
         public void Game1WinBonus(byte[] bt)
         {
             string json = ByteConvert.ByteToStringLen(bt, 0);
             Game01.JsonObj.S2C_Game1WinBonus jsonObj = JsonConvert.DeserializeObject<Game01.JsonObj.S2C_Game1WinBonus>(json);
-            object[] obj = new object[] { jsonObj };
-            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveGame1WinBonus, obj);
+            SceneManager.ChangeToMainThreadRun(SceneManager.UiContorler.receiveGame1WinBonus, jsonObj);
         }
 
         #endregion S2C_Command
