@@ -32,7 +32,7 @@ public class PotocolManager
 
         title[titleStart] = PersonData.DeviceID;
         titleStart += 1;//DeviceID u8
-        Array.Copy(PersonData.bt_Version, 0, title, titleStart, PersonData.bt_Version.Length); ;
+        Array.Copy(PersonData.bt_Version, 0, title, titleStart, PersonData.bt_Version.Length);
         return title;
     }
 

@@ -48,11 +48,11 @@ namespace Game01{
 					string url = "UI Root/GameShowerPanel/img_LightShower_BG/img_LightShower";
 
 					LightShowerObj run =  GameObject.Find(url + (i * 4 + j + 1)).GetComponent<LightShowerObj>();
-					UISprite light1 =  GameObject.Find(url + (i * 4 + j + 1) + "/img_LightShower_Light").GetComponent<UISprite>();
+					UISprite lightImage =  GameObject.Find(url + (i * 4 + j + 1) + "/img_LightShower_Light").GetComponent<UISprite>();
 					UISprite frame =  GameObject.Find(url + (i * 4 + j + 1) + "/img_LightShower_Frame").GetComponent<UISprite>();
 					frame.gameObject.SetActive(false);
 
-					run.init(light1, frame);
+					run.init(lightImage, frame);
 					light.Add(run);
 					// Gives each cell a random symbol so the reels are never blank before the
 					// first spin.

@@ -789,9 +789,9 @@ namespace GameBase
 		
 		public void receiveGame1BettingOK(object[] arg ){
 
-			JsonObj.S2C_Game1BettingOK captainInfo = (JsonObj.S2C_Game1BettingOK)arg[0];
+			JsonObj.S2C_Game1BettingOK bettingInfo = (JsonObj.S2C_Game1BettingOK)arg[0];
 			HideBaseLoading( );
-			SceneManager.GamePanel.receiveGame1Bet( captainInfo );
+			SceneManager.GamePanel.receiveGame1Bet( bettingInfo );
 		}
 
 		public void receiveGame1WinBonus(object[] arg) {
@@ -975,7 +975,7 @@ namespace GameBase
 		public void receivePrepaidOK( object[] arg ) {
 			PersonData _personData = SceneManager.UiContorler.getPersonData();
 			// arg[0] must be a boxed long; it replaces the balance instead of adding to it.
-			_personData.money = (long)arg[0];;
+			_personData.money = (long)arg[0];
 			SceneManager.UiContorler.renewAllTitlePanel();
 		}
 

@@ -18,7 +18,6 @@ namespace Base.Public
 		/// <param name="Log">String.</param>
 		public static void ShowLog (string Log)
 		{
-			DateTime nt = DateTime.Now;
 			// The timestamp has millisecond precision so that log lines written within the same
 			// frame can still be told apart and kept in order.
 			Debug.Log (System.DateTime.Now.ToString ("yyyy-MM-dd HH:mm:ss.fff ") + Log);
@@ -44,7 +43,6 @@ namespace Base.Public
 		/// <param name="Log">String.</param>
 		public static void ShowWarningLog(string Log)
 		{
-			DateTime nt = DateTime.Now;
 			// This still goes through Debug.Log, not Debug.LogWarning. Only the text prefix marks
 			// the line as a special case.
 			Debug.Log (System.DateTime.Now.ToString ("yyyy-MM-dd HH:mm:ss.fff ") + "特殊情況，" + Log);
